@@ -1,10 +1,7 @@
 using HttpHelper = mapPoiExport.util.HttpHelper;
 using SysSet = mapPoiExport.config.SysSet;
 
-using MELRAREN.cache;
-using MetroFramework.Controls;
 using mapPoiExport.config;
-using mapPoiExport.model;
 using mapPoiExport.util;
 using System;
 using System.Collections.Generic;
@@ -12,11 +9,8 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Newtonsoft.Json;
 using mapPoiExport.map.search.bean;
-using mapPoiExport.map.search;
 using System.Diagnostics;
 using MELRAREN.util;
-using mapPoiExport.outexcel.access;
-using SqliteAccess = mapPoiExport.outexcel.SqliteAccess;
 using System.Linq;
 using System.IO;
 

@@ -35,7 +35,7 @@ namespace mapPoiExport.strategy
             // and are filled per request, so one template serves every page and retry.
             api = api.Replace("${page_size}", "20");
             api = api.Replace("${keyword}",param.Keyword);
-            searchHandle(api, param.Page, callBack);
+            searchHandle(api, param.Page - 1, callBack);
         }
         private void searchHandle(string url, int page, SearchCallBack callBack)
         {
