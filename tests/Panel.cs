@@ -41,18 +41,25 @@ namespace MapPoiExport.Tests
             typeof(CityCollect).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Collect, new[] { null, args }));
 
         /// <summary>
-        /// Chooses the map, the province and the cities (typed), types the keywords, starts the
-        /// collection and waits for its closing message.
+        /// Chooses the map, the province and the cities (typed), and types the keywords.
         /// </summary>
-        public string Run(string map, string province, string cities, string keywords)
+        public void Fill(string map, string province, string cities, string keywords)
         {
             Choose("mapTypeInput", map);
             Choose("provinceInput", province);
             Set("citySelect", cities);
             Set("keyWordInput", keywords);
+        }
+
+        /// <summary>
+        /// Fills the inputs, starts the collection and returns its closing message.
+        /// </summary>
+        public string Run(string map, string province, string cities, string keywords)
+        {
+            Fill(map, province, cities, keywords);
             lock (Ui.Said) Ui.Said.Clear();
             Click("startBtn");
-            return Ui.WaitFor("采集结束");
+            return Ui.WaitFor("采集结束共");
         }
 
         public string[][] Rows() => Ui.Do(() => Get<DataGridView>("dataGrid").Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow)

@@ -30,7 +30,7 @@ namespace MapPoiExport.Tests
             var stubs = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs"));
             Directory.CreateDirectory(Home);
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Home);
-            Environment.SetEnvironmentVariable("BROWSER_LOG", Path.Combine(Home, "browser.log"));
+            Environment.SetEnvironmentVariable("BROWSER_LOG", BrowserLog);
             Environment.SetEnvironmentVariable("PATH", stubs + ":" + Environment.GetEnvironmentVariable("PATH"));
             Environment.SetEnvironmentVariable("MAP_API_ROOT", "http://127.0.0.1:8907");
             MapApiStub.Stub.Start(8907);
@@ -73,7 +73,16 @@ namespace MapPoiExport.Tests
             throw new TimeoutException("no box said " + text + "; said: " + string.Join(" | ", Said));
         }
 
-        public static string[] Browsed() => File.Exists(BrowserLog) ? File.ReadAllLines(BrowserLog) : new string[0];
+        /// <summary>
+        /// Waits until the stand-in browser was handed url.
+        /// </summary>
+        public static void WaitBrowsed(string url)
+        {
+            for (var end = DateTime.Now.AddSeconds(10); !(File.Exists(BrowserLog) && File.ReadAllLines(BrowserLog).Contains(url)); Thread.Sleep(100))
+            {
+                if (DateTime.Now > end) throw new TimeoutException("the browser was not handed " + url);
+            }
+        }
 
         private static void Answer()
         {
