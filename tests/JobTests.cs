@@ -281,7 +281,7 @@ namespace MapPoiExport.Tests
             Ui.SavePath = Path.Combine(dir, "out.vcf");
             Ui.Do(() => VCFUtil.Export("x", grid));
             Ui.WaitFor("out.vcf.vcf 保存成功");
-            var text = File.ReadAllText(Ui.SavePath, Encoding.GetEncoding(936)).Replace("\r", "");
+            var text = Encoding.GetEncoding(936).GetString(File.ReadAllBytes(Ui.SavePath)).Replace("\r", "");
             Assert.Equal(3, text.Split(new[] { "BEGIN:VCARD" }, StringSplitOptions.None).Length - 1);
             Assert.StartsWith("BEGIN:VCARD\nVERSION:2.1\nN;CHARSET=gb2312:;北京路老字号餐厅;;;\nFN;CHARSET=gb2312:北京路老字号餐厅\nTEL;CELL:020-8******", text);
             Assert.Contains("ADR;WORK;CHARSET=gb2312:;;广州市越秀区北京路300号;;;;", text);

@@ -1,3 +1,4 @@
+using mapPoiExport.map.bean;
 using System.Collections.Generic;
 
 namespace mapPoiExport.map.search.bean.baidu
@@ -26,7 +27,7 @@ namespace mapPoiExport.map.search.bean.baidu
         private string city;
         private string area;
         private string address;
-        private ResultLocation location;
+        private Location location;
         private string telephone;
 
         public string Uid { get => uid; set => uid = value; }
@@ -35,16 +36,7 @@ namespace mapPoiExport.map.search.bean.baidu
         public string City { get => city; set => city = value; }
         public string Area { get => area; set => area = value; }
         public string Address { get => address; set => address = value; }
-        public ResultLocation Location { get => location; set => location = value; }
+        public Location Location { get => location; set => location = value; }
         public string Telephone { get => telephone; set => telephone = value; }
-    }
-
-    public class ResultLocation
-    {
-        private double lat;
-        private double lng;
-
-        public double Lat { get => lat; set => lat = value; }
-        public double Lng { get => lng; set => lng = value; }
     }
 }

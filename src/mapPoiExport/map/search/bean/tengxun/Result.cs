@@ -1,3 +1,4 @@
+using mapPoiExport.map.bean;
 using System.Collections.Generic;
 
 namespace mapPoiExport.map.search.bean.tengxun
@@ -25,24 +26,15 @@ namespace mapPoiExport.map.search.bean.tengxun
         private string title;
         private string address;
         private string tel;
-        private ResultLocation location;
+        private Location location;
         private AdInfo ad_info;
 
         public string Id { get => id; set => id = value; }
         public string Title { get => title; set => title = value; }
         public string Address { get => address; set => address = value; }
         public string Tel { get => tel; set => tel = value; }
-        public ResultLocation Location { get => location; set => location = value; }
+        public Location Location { get => location; set => location = value; }
         public AdInfo Ad_info { get => ad_info; set => ad_info = value; }
-    }
-
-    public class ResultLocation
-    {
-        private double lat;
-        private double lng;
-
-        public double Lat { get => lat; set => lat = value; }
-        public double Lng { get => lng; set => lng = value; }
     }
 
     public class AdInfo
