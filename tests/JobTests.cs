@@ -129,6 +129,17 @@ namespace MapPoiExport.Tests
             Assert.Equal(3, p.Rows().Length);
             var stored = Keyless("广州市", "餐厅").Where(r => r.MapType == map).Select(r => r.Name);
             Assert.Superset(new HashSet<string>(new[] { "北京路老字号餐厅", "江南西茶餐厅", "天河粤菜餐厅" }), new HashSet<string>(stored));
+            var root = Environment.GetEnvironmentVariable("MAP_API_ROOT");
+            Environment.SetEnvironmentVariable("MAP_API_ROOT", "http://127.0.0.1:9");
+            try
+            {
+                p.Click("startBtn");
+                Ui.WaitFor("Connection refused");
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("MAP_API_ROOT", root);
+            }
             p.Close();
         }
 
@@ -231,6 +242,7 @@ namespace MapPoiExport.Tests
         public void Clicking_a_name_opens_its_map_detail()
         {
             var p = collected.Value;
+            p.Raise("dataGrid_CellContentClick", new DataGridViewCellEventArgs(7, -1));
             p.Raise("dataGrid_CellContentClick", new DataGridViewCellEventArgs(7, 1));
             Ui.WaitBrowsed("https://uri.amap.com/marker?poiid=P30");
         }

@@ -65,6 +65,10 @@ namespace MapPoiExport.Tests
         public string[][] Rows() => Ui.Do(() => Get<DataGridView>("dataGrid").Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow)
             .Select(r => r.Cells.Cast<DataGridViewCell>().Select(c => Convert.ToString(c.Value)).ToArray()).ToArray());
 
-        public void Close() => Ui.Do(() => Form.Close());
+        /// <summary>
+        /// Hides the window and keeps it: the collection worker may still be ending, and it
+        /// resets the buttons through the panel once its last box is answered.
+        /// </summary>
+        public void Close() => Ui.Do(() => Form.Hide());
     }
 }

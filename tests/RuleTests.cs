@@ -82,6 +82,19 @@ namespace MapPoiExport.Tests
             Assert.Equal("P01", pages.All[0][0].Id);
         }
 
+        [Theory]
+        [InlineData("腾讯地图", "tengxun-default-key", "请求参数信息有误")]
+        [InlineData("百度地图", "baidu-default-key", "Parameter Invalid")]
+        public void A_request_refused_for_its_parameters_ends_with_the_maps_message_and_keeps_the_key(string map, string key, string message)
+        {
+            var operation = MapOperation.generate(map);
+            operation.SetMapKeys(key);
+            Assert.Equal(message, Assert.ThrowsAny<Exception>(() => operation.search(new SearchParam { Keyword = "超市" }, new Pages())).Message);
+            var pages = new Pages();
+            operation.search(new SearchParam { Keyword = "超市", City = "广州市", District = Tianhe }, pages);
+            Assert.Equal(23, pages.All.Sum(p => p.Count));
+        }
+
         [Fact]
         public void Page_script_calls_publish_open_tell_and_list()
         {

@@ -34,6 +34,8 @@ namespace MapPoiExport.Tests
             Environment.SetEnvironmentVariable("PATH", stubs + ":" + Environment.GetEnvironmentVariable("PATH"));
             Environment.SetEnvironmentVariable("MAP_API_ROOT", "http://127.0.0.1:8907");
             MapApiStub.Stub.Start(8907);
+            // A control touched off the thread that made it then fails the test.
+            Control.CheckForIllegalCrossThreadCalls = true;
             Form form = null;
             var ready = new ManualResetEvent(false);
             var thread = new Thread(() =>
@@ -58,17 +60,16 @@ namespace MapPoiExport.Tests
         public static void Do(Action a) => pump.Invoke(a);
 
         /// <summary>
-        /// Waits until a box said something that contains text, and returns it.
+        /// Waits until a box said something that contains text and no box is open any more, and
+        /// returns what it said. A click made while a box is still closing would run inside it.
         /// </summary>
         public static string WaitFor(string text, int seconds = 90)
         {
             for (var end = DateTime.Now.AddSeconds(seconds); DateTime.Now < end; Thread.Sleep(100))
             {
-                lock (Said)
-                {
-                    var hit = Said.FirstOrDefault(s => s.Contains(text));
-                    if (hit != null) return hit;
-                }
+                string hit;
+                lock (Said) hit = Said.FirstOrDefault(s => s.Contains(text));
+                if (hit != null && !Do(() => Application.OpenForms.Cast<Form>().Any(f => f.Modal))) return hit;
             }
             throw new TimeoutException("no box said " + text + "; said: " + string.Join(" | ", Said));
         }

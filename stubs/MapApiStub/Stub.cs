@@ -201,6 +201,7 @@ namespace MapApiStub
         {
             if (!keys.Contains(Q(q, "key"))) return new { status = 311, message = "key格式错误" };
             string region = Regex.Match(Q(q, "boundary"), @"^region\((.*?)(,\d+)?\)$").Groups[1].Value;
+            if (region == "") return new { status = 310, message = "请求参数信息有误" };
             var all = Find(Q(q, "keyword"), p => InRegion(p, region));
             var page = Page(all, Int(q, "page_index", 1) - 1, Int(q, "page_size", 10));
             return new
@@ -228,6 +229,7 @@ namespace MapApiStub
             else
             {
                 string region = Q(q, "region");
+                if (region == "") return new { status = 2, message = "Parameter Invalid" };
                 where = p => InRegion(p, region);
             }
             var all = Find(Q(q, "query"), where);

@@ -262,7 +262,7 @@ namespace MELRAREN.conponent
                 return regions;
             }
 
-            string provinceName = provinceInput.Text;
+            string provinceName = OnUi(() => provinceInput.Text);
             string cityId = "";
             Region mcity = null;
             for (int j = 0; j < provinceAndCity.Count; j++)
@@ -318,47 +318,55 @@ namespace MELRAREN.conponent
         {
             try
             {
-                var mapType = mapTypeInput.SelectedItem.ToString();
+                var mapType = OnUi(() => mapTypeInput.SelectedItem.ToString());
                 if (collectCitys == null || collectCitys.Count <= 0)
                 {
-                    MessageBox.Show("请选择需要采集的城市!", "提示信息", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    OnUi(() => MessageBox.Show("请选择需要采集的城市!", "提示信息", MessageBoxButtons.OK, MessageBoxIcon.Warning));
                     return;
                 }
-                if (string.IsNullOrEmpty(keyWordInput.Text.Trim()))
+                if (string.IsNullOrEmpty(OnUi(() => keyWordInput.Text.Trim())))
                 {
-                    MessageBox.Show("搜索关键字不能为空!", "提示信息", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    OnUi(() => MessageBox.Show("搜索关键字不能为空!", "提示信息", MessageBoxButtons.OK, MessageBoxIcon.Warning));
                     return;
                 }
                 // At most 3 cities and 3 keywords are searched per run. That caps one run at 9
                 // searches per district.
                 if (collectCitys.Count > 3)
                 {
-                    MessageBox.Show("每次最多搜索3个城市!", "提示信息", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    OnUi(() => MessageBox.Show("每次最多搜索3个城市!", "提示信息", MessageBoxButtons.OK, MessageBoxIcon.Information));
                     return;
                 }
                 var mapOperation = MapOperation.generate(mapType);
-                var keyWords = keyWordInput.Text.Trim();
+                var keyWords = OnUi(() => keyWordInput.Text.Trim());
                 var keys = StringUtil.ReplaceIllegalSplitToList(keyWords);
                 if (keys.Count > 3)
                 {
-                    MessageBox.Show("每次最多搜索3个关键字!", "提示信息", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    OnUi(() => MessageBox.Show("每次最多搜索3个关键字!", "提示信息", MessageBoxButtons.OK, MessageBoxIcon.Information));
                     return;
                 }
                 var searchParam = new SearchParam();
-                searchParam.MapType = mapTypeInput.SelectedItem.ToString();
-                searchParam.CompanyNameExclude = companyNameExcludeInput.Text.Trim();
-                searchParam.CompanyNameInclude = companyNameIncludeInput.Text.Trim();
-                searchParam.IsAllowPhoneEmpty = isAllowPhoneEmptyCheck.Checked;
-                searchParam.IsOnlyCollectPhone = isOnlyCollectPhoneCheck.Checked;
-                searchParam.IsOnlySaveFirstPhone = isOnlySaveFirstPhoneCheck.Checked;
-                searchParam.ProvinceName = provinceInput.Text;
+                // This method runs on a worker thread, so the inputs are read and the buttons
+                // changed on the UI thread.
+                Invoke(new DataPushDataHandler(delegate ()
+                {
+                    searchParam.MapType = mapTypeInput.SelectedItem.ToString();
+                    searchParam.CompanyNameExclude = companyNameExcludeInput.Text.Trim();
+                    searchParam.CompanyNameInclude = companyNameIncludeInput.Text.Trim();
+                    searchParam.IsAllowPhoneEmpty = isAllowPhoneEmptyCheck.Checked;
+                    searchParam.IsOnlyCollectPhone = isOnlyCollectPhoneCheck.Checked;
+                    searchParam.IsOnlySaveFirstPhone = isOnlySaveFirstPhoneCheck.Checked;
+                    searchParam.ProvinceName = provinceInput.Text;
+                }));
 
                 // isCollecting is static. The stop button clears it, and the loops below check it
                 // after each keyword, district and city.
                 isCollecting = true;
-                startBtn.Enabled = false;
-                startBtn.Text = "正在采集.";
-                stopBtn.Enabled = true;
+                Invoke(new DataPushDataHandler(delegate ()
+                {
+                    startBtn.Enabled = false;
+                    startBtn.Text = "正在采集.";
+                    stopBtn.Enabled = true;
+                }));
 
                 mapOperation.SetMapKeys(UserSet.Generate().getMapKey(mapType));
 
@@ -406,35 +414,51 @@ namespace MELRAREN.conponent
                 }
                 catch (BreakCollectException be)
                 {
-                    MessageBox.Show(be.Message, "提示信息", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    OnUi(() => MessageBox.Show(be.Message, "提示信息", MessageBoxButtons.OK, MessageBoxIcon.Warning));
                 }
                 finally
                 {
                     isCollecting = false;
-                    startBtn.Enabled = true;
+                    Invoke(new DataPushDataHandler(delegate ()
+                    {
+                        startBtn.Enabled = true;
 
-                    startBtn.Text = "开始采集";
-                    stopBtn.Enabled = false;
+                        startBtn.Text = "开始采集";
+                        stopBtn.Enabled = false;
+                    }));
                 }
                 // The count subtracts the grid's blank new-row line.
-                MessageBox.Show("采集结束共【" + (dataGrid.Rows.Count - 1) + "】条数据!", "提示信息", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                OnUi(() => MessageBox.Show("采集结束共【" + (dataGrid.Rows.Count - 1) + "】条数据!", "提示信息", MessageBoxButtons.OK, MessageBoxIcon.Information));
             }
+            // Nothing above this worker thread would catch these, so they are shown here.
             catch (BusException bex)
             {
-                throw bex;
+                OnUi(() => MessageBox.Show(bex.Message, "提示信息", MessageBoxButtons.OK, MessageBoxIcon.Warning));
             }
             catch (Exception ex)
             {
-                throw ex;
+                OnUi(() => MessageBox.Show(ex.Message, "提示信息", MessageBoxButtons.OK, MessageBoxIcon.Error));
             }
             finally
             {
                 isCollecting = false;
-                startBtn.Enabled = true;
+                Invoke(new DataPushDataHandler(delegate ()
+                {
+                    startBtn.Enabled = true;
 
-                startBtn.Text = "开始采集";
-                stopBtn.Enabled = false;
+                    startBtn.Text = "开始采集";
+                    stopBtn.Enabled = false;
+                }));
             }
+        }
+
+        /// <summary>
+        /// Runs f on the UI thread and returns its result, for the collection worker's reads and
+        /// message boxes.
+        /// </summary>
+        private T OnUi<T>(Func<T> f)
+        {
+            return (T)Invoke(f);
         }
 
 
@@ -531,7 +555,8 @@ namespace MELRAREN.conponent
         private void dataGrid_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
             String clickColumnName = dataGrid.Columns[e.ColumnIndex].Name;
-            if (clickColumnName == "companyName")
+            // The header's own click comes with row index -1.
+            if (clickColumnName == "companyName" && e.RowIndex >= 0)
             {
                 String Id = dataGrid.Rows[e.RowIndex].Cells["ID"].Value.ToString();
                 string name = dataGrid.Rows[e.RowIndex].Cells["companyName"].Value.ToString();

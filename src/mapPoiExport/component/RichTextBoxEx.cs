@@ -31,10 +31,12 @@ namespace mapPoiExport.component
         /// </summary>
         private void WmPaint(ref Message m)
         {
-            var g = Graphics.FromHwnd(Handle);
-            if (!string.IsNullOrEmpty(PlaceHolderStr) && string.IsNullOrEmpty(Text))
+            using (var g = Graphics.FromHwnd(Handle))
             {
-                g.DrawString(PlaceHolderStr, Font, new SolidBrush(Color.LightGray), 0, 0);
+                if (!string.IsNullOrEmpty(PlaceHolderStr) && string.IsNullOrEmpty(Text))
+                {
+                    g.DrawString(PlaceHolderStr, Font, Brushes.LightGray, 0, 0);
+                }
             }
         }
 

@@ -30,10 +30,12 @@ namespace mapPoiExport.component
         /// </summary>
         private void WmPaint(ref Message m)
         {
-            var g = Graphics.FromHwnd(Handle);
-            if (!string.IsNullOrEmpty(PlaceHolderStr) && string.IsNullOrEmpty(Text))
+            using (var g = Graphics.FromHwnd(Handle))
             {
-                g.DrawString(PlaceHolderStr, Font, new SolidBrush(Color.Red), 0, 0.8f);
+                if (!string.IsNullOrEmpty(PlaceHolderStr) && string.IsNullOrEmpty(Text))
+                {
+                    g.DrawString(PlaceHolderStr, Font, Brushes.Red, 0, 0.8f);
+                }
             }
         }
     }

@@ -34,7 +34,7 @@ namespace mapPoiExport.strategy
             // Only keyword and page size are filled here. ${page_num} and ${key} stay in the URL
             // and are filled per request, so one template serves every page and retry.
             api = api.Replace("${page_size}", "20");
-            api = api.Replace("${keyword}",param.Keyword);
+            api = api.Replace("${keyword}",Uri.EscapeDataString(param.Keyword));
             searchHandle(api, param.Page - 1, callBack);
         }
         private void searchHandle(string url, int page, SearchCallBack callBack)
@@ -142,7 +142,13 @@ namespace mapPoiExport.strategy
                 }
                 throw e;
             }
-            // Any non-zero status, whatever the message, is treated as a rejected key.
+            // Status 1 (server error) and 2 (invalid parameters) are not the key's fault: they end
+            // the collection with the service's message. Any other non-zero status is treated as a
+            // rejected key.
+            if (result.Status == 1 || result.Status == 2)
+            {
+                throw new BreakCollectException(result.Message);
+            }
             if (result.Status != 0)
             {
                 throw new InvalidKeyException(result.Message,key);

@@ -31,7 +31,7 @@ namespace mapPoiExport.strategy
         public override void search(SearchParam param, SearchCallBack callBack)
         {
             string api = generateAPIPath(param);
-            api = api.Replace("${keywords}", param.Keyword);
+            api = api.Replace("${keywords}", Uri.EscapeDataString(param.Keyword));
             // Types are left empty. Extensions "all" asks for the detailed fields (tel, address)
             // read below.
             api = api.Replace("${types}", "");
@@ -51,13 +51,13 @@ namespace mapPoiExport.strategy
             catch (InvalidKeyException e)
             {
                 // These codes mean throttling or a gateway timeout, not a bad key. The search
-                // waits 2 s and retries without marking the key. Any other failure marks the key
-                // before retrying. Throttled retries have no upper limit.
+                // waits 2 s and retries without marking the key. Any other failure, a daily quota
+                // used up among them, marks the key before retrying. Throttled retries have no
+                // upper limit.
                 if ("GATEWAY_TIMEOUT".Equals(e.Msg)
                     || "CQPS_HAS_EXCEEDED_THE_LIMIT".Equals(e.Msg)
                     || "CKQPS_HAS_EXCEEDED_THE_LIMIT".Equals(e.Msg)
-                    || "CUQPS_HAS_EXCEEDED_THE_LIMIT".Equals(e.Msg)
-                    || "ABROAD_DAILY_QUERY_OVER_LIMIT".Equals(e.Msg))
+                    || "CUQPS_HAS_EXCEEDED_THE_LIMIT".Equals(e.Msg))
                 {
                     Thread.Sleep(2000);
                 }

@@ -28,7 +28,7 @@ namespace mapPoiExport.strategy
         {
             string api = searchByCityPath(param);
             api = api.Replace("${page_size}", "20");
-            api = api.Replace("${keyword}", param.Keyword);
+            api = api.Replace("${keyword}", Uri.EscapeDataString(param.Keyword));
             searchHandle(api, param.Page, callBack);
         }
 
@@ -100,6 +100,12 @@ namespace mapPoiExport.strategy
                     throw new BreakCollectException("网络异常请检查网络");
                 }
                 throw e;
+            }
+            // Statuses from 300 up, but 311 (bad key format), are invalid parameters or a server
+            // error, not the key's fault: they end the collection with the service's message.
+            if (result.Status >= 300 && result.Status != 311)
+            {
+                throw new BreakCollectException(result.Message);
             }
             if (result.Status != 0)
             {

@@ -27,13 +27,13 @@ namespace mapPoiExport.util
             //保存对话框的标题
             saveDialog.Title = "导出通讯录VCF";
             saveDialog.FileName = fileName + "_通讯录_" + new DateTimeOffset(DateTime.UtcNow).ToUnixTimeSeconds().ToString();
-            saveDialog.ShowDialog();
+            DialogResult dialogResult = saveDialog.ShowDialog();
 
             //文件路径
             saveFileName = saveDialog.FileName;
-            // The default name has no directory, and it stays that way after Cancel, so a name
-            // without a drive colon is treated as cancelled.
-            if (saveFileName.IndexOf(":") < 0)
+            // Cancel leaves the default name in place, so the dialog's result tells a chosen file
+            // from a cancelled one; a network path has no drive colon.
+            if (dialogResult != DialogResult.OK)
             {
                 return; //被点了取消
             }
