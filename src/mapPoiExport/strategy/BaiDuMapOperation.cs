@@ -153,7 +153,7 @@ namespace mapPoiExport.strategy
             {
                 throw new InvalidKeyException(result.Message,key);
             }
-            List<POIResult> pOIResults = new List<POIResult>();
+            List<POIResult> poiResults = new List<POIResult>();
 
             // For any other result type no rows are read, and the callback still receives an empty
             // list.
@@ -161,21 +161,21 @@ namespace mapPoiExport.strategy
             {
                 for (int i = 0; i < result.Results.Count; i++)
                 {
-                    POIResult pOIResult = new POIResult();
-                    pOIResult.Id = result.Results[i].Uid;
-                    pOIResult.MapType = "百度地图";
-                    pOIResult.Name = result.Results[i].Name;
-                    pOIResult.ProvinceCode = result.Results[i].Province;
-                    pOIResult.ProvinceName = result.Results[i].Province;
-                    pOIResult.CityCode = result.Results[i].City;
-                    pOIResult.CityName = result.Results[i].City;
-                    pOIResult.DistrictCode = result.Results[i].Area;
-                    pOIResult.DistrictName = result.Results[i].Area;
-                    pOIResult.Address = result.Results[i].Address;
-                    pOIResult.Lat = result.Results[i].Location.Lat + "";
-                    pOIResult.Lng = result.Results[i].Location.Lng + "";
+                    POIResult poiResult = new POIResult();
+                    poiResult.Id = result.Results[i].Uid;
+                    poiResult.MapType = "百度地图";
+                    poiResult.Name = result.Results[i].Name;
+                    poiResult.ProvinceCode = result.Results[i].Province;
+                    poiResult.ProvinceName = result.Results[i].Province;
+                    poiResult.CityCode = result.Results[i].City;
+                    poiResult.CityName = result.Results[i].City;
+                    poiResult.DistrictCode = result.Results[i].Area;
+                    poiResult.DistrictName = result.Results[i].Area;
+                    poiResult.Address = result.Results[i].Address;
+                    poiResult.Lat = result.Results[i].Location.Lat + "";
+                    poiResult.Lng = result.Results[i].Location.Lng + "";
 
-                    pOIResult.Tel = new List<string>();
+                    poiResult.Tel = new List<string>();
                     string tel = result.Results[i].Telephone;
                     // Numbers are split on ';' only past the first character. A null Telephone
                     // adds a null entry.
@@ -186,22 +186,22 @@ namespace mapPoiExport.strategy
                         {
                             if (!string.IsNullOrEmpty(item))
                             {
-                                pOIResult.Tel.Add(item);
+                                poiResult.Tel.Add(item);
                             }
                         }
 
                     }
                     else
                     {
-                        pOIResult.Tel.Add(tel);
+                        poiResult.Tel.Add(tel);
                     }
 
 
-                    pOIResults.Add(pOIResult);
+                    poiResults.Add(poiResult);
                 }
             }
          
-            bool next = callBack.Run(pOIResults);
+            bool next = callBack.Run(poiResults);
             if (next)
             {
                 // Further pages are paced at 1.5 s, and each one recurses once.

@@ -204,35 +204,35 @@ namespace mapPoiExport.strategy
             // Status and count are read first through SimpleResult. Status 1 means success. The
             // full Result is deserialized only when count is above 0, so an empty page never
             // touches Pois.
-            SimpleResult simpleResultResult = jsSerializer.Deserialize<SimpleResult>(resultStr);
-            if (simpleResultResult.Status != 1)
+            SimpleResult simpleResult = jsSerializer.Deserialize<SimpleResult>(resultStr);
+            if (simpleResult.Status != 1)
             {
-                throw new InvalidKeyException(simpleResultResult.Info, key);
+                throw new InvalidKeyException(simpleResult.Info, key);
             }
-            List<POIResult> pOIResults = new List<POIResult>();
-            if (simpleResultResult.Count > 0)
+            List<POIResult> poiResults = new List<POIResult>();
+            if (simpleResult.Count > 0)
             {
                 Result result = jsSerializer.Deserialize<Result>(resultStr);
 
                 for (int i = 0; i < result.Pois.Count; i++)
                 {
-                    POIResult pOIResult = new POIResult();
-                    pOIResult.Id = result.Pois[i].Id;
-                    pOIResult.MapType = "高德地图";
-                    pOIResult.Name = result.Pois[i].Name;
-                    pOIResult.ProvinceCode = result.Pois[i].Pcode;
-                    pOIResult.ProvinceName = result.Pois[i].Pname;
-                    pOIResult.CityCode = result.Pois[i].Citycode;
-                    pOIResult.CityName = result.Pois[i].Cityname;
-                    pOIResult.DistrictCode = result.Pois[i].Adcode;
-                    pOIResult.DistrictName = result.Pois[i].Adname;
+                    POIResult poiResult = new POIResult();
+                    poiResult.Id = result.Pois[i].Id;
+                    poiResult.MapType = "高德地图";
+                    poiResult.Name = result.Pois[i].Name;
+                    poiResult.ProvinceCode = result.Pois[i].Pcode;
+                    poiResult.ProvinceName = result.Pois[i].Pname;
+                    poiResult.CityCode = result.Pois[i].Citycode;
+                    poiResult.CityName = result.Pois[i].Cityname;
+                    poiResult.DistrictCode = result.Pois[i].Adcode;
+                    poiResult.DistrictName = result.Pois[i].Adname;
                     if (result.Pois[i].Location != null)
                     {
                         // Location is "lng,lat": index 0 is longitude and index 1 is latitude.
-                        pOIResult.Lat = result.Pois[i].Location.Split(',')[1];
-                        pOIResult.Lng = result.Pois[i].Location.Split(',')[0];
+                        poiResult.Lat = result.Pois[i].Location.Split(',')[1];
+                        poiResult.Lng = result.Pois[i].Location.Split(',')[0];
                     }
-                    pOIResult.Tel = new List<string>();
+                    poiResult.Tel = new List<string>();
                     if (result.Pois[i].Tel != null)
                     {
 
@@ -248,13 +248,13 @@ namespace mapPoiExport.strategy
                                 {
                                     if (!string.IsNullOrEmpty(item))
                                     {
-                                        pOIResult.Tel.Add(item);
+                                        poiResult.Tel.Add(item);
                                     }
                                 }
                             }
                             else
                             {
-                                pOIResult.Tel.Add(tel);
+                                poiResult.Tel.Add(tel);
                             }
                         }
                         else if (result.Pois[i].Tel != null && result.Pois[i].Tel is Array)
@@ -262,7 +262,7 @@ namespace mapPoiExport.strategy
                             object[] arr = (object[])result.Pois[i].Tel;
                             for (int j = 0; j < arr.Length; j++)
                             {
-                                pOIResult.Tel.Add((string)arr[j]);
+                                poiResult.Tel.Add((string)arr[j]);
                             }
 
                         }
@@ -273,27 +273,27 @@ namespace mapPoiExport.strategy
                         // becomes "". A null Address is left unset.
                         if (result.Pois[i].Address is string)
                         {
-                            pOIResult.Address = (string)result.Pois[i].Address;
+                            poiResult.Address = (string)result.Pois[i].Address;
                         }
                         else if (result.Pois[i].Address != null && result.Pois[i].Address is Array)
                         {
                             object[] arr = (object[])result.Pois[i].Address;
                             if (arr.Length > 0)
                             {
-                                pOIResult.Address = (string)arr[0];
+                                poiResult.Address = (string)arr[0];
                             }
                         }
                         else
                         {
-                            pOIResult.Address = "";
+                            poiResult.Address = "";
                         }
                     }
 
-                    pOIResults.Add(pOIResult);
+                    poiResults.Add(poiResult);
                 }
             }
 
-            bool next = callBack.Run(pOIResults);
+            bool next = callBack.Run(poiResults);
             if (next)
             {
                 // Further pages are paced at 1.5 s, and each one recurses once.

@@ -127,32 +127,32 @@ namespace mapPoiExport.strategy
             }
             List<ResultDataRow> resultDataRows = result.Data.Records;
 
-            List<POIResult> pOIResults = new List<POIResult>();
+            List<POIResult> poiResults = new List<POIResult>();
             for (int i = 0; i < resultDataRows.Count; i++)
             {
-                POIResult pOIResult = new POIResult();
+                POIResult poiResult = new POIResult();
 
                 // The GUID suffix gives every fetched row a distinct Id, even when the same record
                 // comes back again.
-                pOIResult.Id = resultDataRows[i].Id+"#"+ Guid.NewGuid().ToString();
-                pOIResult.Name = resultDataRows[i].Name;
+                poiResult.Id = resultDataRows[i].Id+"#"+ Guid.NewGuid().ToString();
+                poiResult.Name = resultDataRows[i].Name;
 
-                pOIResult.ProvinceCode = resultDataRows[i].ProvinceCode;
-                pOIResult.ProvinceName = resultDataRows[i].ProvinceName;
+                poiResult.ProvinceCode = resultDataRows[i].ProvinceCode;
+                poiResult.ProvinceName = resultDataRows[i].ProvinceName;
 
-                pOIResult.CityCode = resultDataRows[i].CityCode;
-                pOIResult.CityName = resultDataRows[i].CityName;
+                poiResult.CityCode = resultDataRows[i].CityCode;
+                poiResult.CityName = resultDataRows[i].CityName;
 
-                pOIResult.DistrictCode = resultDataRows[i].DistrictCode;
-                pOIResult.DistrictName = resultDataRows[i].DistrictName;
+                poiResult.DistrictCode = resultDataRows[i].DistrictCode;
+                poiResult.DistrictName = resultDataRows[i].DistrictName;
 
-                pOIResult.Address = resultDataRows[i].Address;
+                poiResult.Address = resultDataRows[i].Address;
 
-                pOIResult.MapType = resultDataRows[i].MapType;
-                pOIResult.Lat = resultDataRows[i].Lat;
-                pOIResult.Lng = resultDataRows[i].Lng;
+                poiResult.MapType = resultDataRows[i].MapType;
+                poiResult.Lat = resultDataRows[i].Lat;
+                poiResult.Lng = resultDataRows[i].Lng;
 
-                pOIResult.Tel = new List<string>();
+                poiResult.Tel = new List<string>();
                 // The value is split only when a comma appears after the first character, and
                 // empty pieces are dropped. Otherwise the whole value, even null, becomes the only
                 // entry.
@@ -163,19 +163,19 @@ namespace mapPoiExport.strategy
                     {
                         if (!string.IsNullOrEmpty(item))
                         {
-                            pOIResult.Tel.Add(item);
+                            poiResult.Tel.Add(item);
                         }
                     }
                 }
                 else
                 {
-                    pOIResult.Tel.Add(resultDataRows[i].Tel);
+                    poiResult.Tel.Add(resultDataRows[i].Tel);
                 }
-                pOIResults.Add(pOIResult);
+                poiResults.Add(poiResult);
             }
             // The callback decides whether to continue. Each further page waits 1.5 s and
             // recurses, so stack depth grows with the page count.
-            bool next = callBack.Run(pOIResults);
+            bool next = callBack.Run(poiResults);
             if (next)
             {
                 Thread.Sleep(1500);

@@ -111,47 +111,47 @@ namespace mapPoiExport.strategy
             {
                 throw new InvalidKeyException(result.Message, key);
             }
-            List<POIResult> pOIResults = new List<POIResult>();
+            List<POIResult> poiResults = new List<POIResult>();
             if (result.Data != null)
             {
                 for (int i = 0; i < result.Data.Count; i++)
                 {
                     ResultItem item = result.Data[i];
-                    POIResult pOIResult = new POIResult();
-                    pOIResult.Id = item.Id;
-                    pOIResult.MapType = "腾讯地图";
-                    pOIResult.Name = item.Title;
+                    POIResult poiResult = new POIResult();
+                    poiResult.Id = item.Id;
+                    poiResult.MapType = "腾讯地图";
+                    poiResult.Name = item.Title;
                     if (item.Ad_info != null)
                     {
-                        pOIResult.ProvinceCode = item.Ad_info.Province;
-                        pOIResult.ProvinceName = item.Ad_info.Province;
-                        pOIResult.CityCode = item.Ad_info.City;
-                        pOIResult.CityName = item.Ad_info.City;
-                        pOIResult.DistrictCode = item.Ad_info.Adcode;
-                        pOIResult.DistrictName = item.Ad_info.District;
+                        poiResult.ProvinceCode = item.Ad_info.Province;
+                        poiResult.ProvinceName = item.Ad_info.Province;
+                        poiResult.CityCode = item.Ad_info.City;
+                        poiResult.CityName = item.Ad_info.City;
+                        poiResult.DistrictCode = item.Ad_info.Adcode;
+                        poiResult.DistrictName = item.Ad_info.District;
                     }
-                    pOIResult.Address = item.Address;
+                    poiResult.Address = item.Address;
                     if (item.Location != null)
                     {
-                        pOIResult.Lat = item.Location.Lat + "";
-                        pOIResult.Lng = item.Location.Lng + "";
+                        poiResult.Lat = item.Location.Lat + "";
+                        poiResult.Lng = item.Location.Lng + "";
                     }
-                    pOIResult.Tel = new List<string>();
+                    poiResult.Tel = new List<string>();
                     if (!string.IsNullOrEmpty(item.Tel))
                     {
                         foreach (var tel in item.Tel.Split(';'))
                         {
                             if (!string.IsNullOrEmpty(tel))
                             {
-                                pOIResult.Tel.Add(tel);
+                                poiResult.Tel.Add(tel);
                             }
                         }
                     }
-                    pOIResults.Add(pOIResult);
+                    poiResults.Add(poiResult);
                 }
             }
 
-            bool next = callBack.Run(pOIResults);
+            bool next = callBack.Run(poiResults);
             if (next)
             {
                 Thread.Sleep(1500);
