@@ -196,7 +196,7 @@ namespace MELRAREN.conponent
             }
             else if (rs.Equals(DialogResult.No))
             {
-                exportCvf();
+                exportVcf();
             }
 
 
@@ -211,7 +211,7 @@ namespace MELRAREN.conponent
                 + mapTypeInput.SelectedItem.ToString();
             ExcelUtil.Export(fileName, dataGrid);
         }
-        private void exportCvf()
+        private void exportVcf()
         {
             String fileName = keyWordInput.Text.Trim() + "_" + provinceInput.SelectedItem.ToString() + "_"
                 + (citySelect.Text.Trim().Length >= 10 ? citySelect.Text.Trim().Substring(0, 10) + ".." : citySelect.Text.Trim()) + "_"

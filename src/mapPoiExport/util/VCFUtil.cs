@@ -1,4 +1,3 @@
-using mapPoiExport.util;
 using System;
 using System.IO;
 using System.Text;
@@ -16,10 +15,9 @@ namespace mapPoiExport.util
         /// 将表格中的联系人保存到vcf文件中
         /// </summary>
         /// <param name="fileName">生成的文件名</param>
-        /// <param name="dataGridViewXTagId">需要保存的表格</param>
-        public static void Export(string fileName, DataGridView dataGridViewXTagId)
+        /// <param name="dataGrid">需要保存的表格</param>
+        public static void Export(string fileName, DataGridView dataGrid)
         {
-            String saveFileName = "";
             //SaveFileDialog 适用于保存文件
             SaveFileDialog saveDialog = new SaveFileDialog();
             saveDialog.DefaultExt = "vcf";
@@ -29,10 +27,8 @@ namespace mapPoiExport.util
             saveDialog.FileName = fileName + "_通讯录_" + new DateTimeOffset(DateTime.UtcNow).ToUnixTimeSeconds().ToString();
             DialogResult dialogResult = saveDialog.ShowDialog();
 
-            //文件路径
-            saveFileName = saveDialog.FileName;
             // Cancel leaves the default name in place, so the dialog's result tells a chosen file
-            // from a cancelled one; a network path has no drive colon.
+            // from a cancelled one.
             if (dialogResult != DialogResult.OK)
             {
                 return; //被点了取消
@@ -64,21 +60,21 @@ END:VCARD";
                 string tel = "";
                 String keyStr = "";
                 String value = "";
-                for (int i = 0; i < dataGridViewXTagId.Rows.Count; i++)
+                for (int i = 0; i < dataGrid.Rows.Count; i++)
                 {
                     //清空名称
                     address = "";
                     name = "";
                     tel = "";
-                    for (int j = 0; j < dataGridViewXTagId.Columns.Count; j++)
+                    for (int j = 0; j < dataGrid.Columns.Count; j++)
                     {
 
-                        if (null != dataGridViewXTagId.Rows[i].Cells[j].Value)
+                        if (null != dataGrid.Rows[i].Cells[j].Value)
                         {
-                            value = dataGridViewXTagId.Rows[i].Cells[j].Value.ToString();
+                            value = dataGrid.Rows[i].Cells[j].Value.ToString();
                             // Columns are matched by header text, not by position, so renaming a
                             // header drops that field from the export.
-                            keyStr = dataGridViewXTagId.Columns[j].HeaderText;
+                            keyStr = dataGrid.Columns[j].HeaderText;
                             if ("名称".Equals(keyStr))
                             {
                                 name = value;
