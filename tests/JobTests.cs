@@ -149,7 +149,7 @@ namespace MapPoiExport.Tests
             var p = new Panel();
             p.Set("companyNameIncludeInput", "天河,越秀，江南,琶洲");
             p.Set("companyNameExcludeInput", "老字号，琶洲");
-            p.Check("isAllowPhoneEmptyCheck", true);
+            p.Check("isSkipEmptyPhoneCheck", true);
             p.Check("isOnlySaveFirstPhoneCheck", true);
             p.Run("高德地图", "广东省", "广州市", "餐厅,酒店");
             Assert.Equal(new[] { "江南西茶餐厅 13988******", "天河粤菜餐厅 020-3******", "天河商务酒店 13622******" },
@@ -157,7 +157,7 @@ namespace MapPoiExport.Tests
             p.Click("clearBtn");
             p.Set("companyNameIncludeInput", "");
             p.Set("companyNameExcludeInput", "");
-            p.Check("isAllowPhoneEmptyCheck", false);
+            p.Check("isSkipEmptyPhoneCheck", false);
             p.Check("isOnlySaveFirstPhoneCheck", false);
             p.Check("isOnlyCollectPhoneCheck", true);
             p.Run("高德地图", "广东省", "广州市", "餐厅,酒店");
@@ -253,14 +253,14 @@ namespace MapPoiExport.Tests
             var p = new Panel();
             p.Click("exportBtn");
             Ui.WaitFor("集采信息为空不能导出!");
-            p.Click("exportCvfBtn");
+            p.Click("generateAppBtn");
             Ui.WaitFor("集采信息为空不能生成小程序!");
             p.Close();
             var c = collected.Value;
             lock (Ui.Said) Ui.Said.Clear();
             c.Click("exportBtn");
             Ui.WaitFor("未授权不能导出!是否立即授权?");
-            c.Click("exportCvfBtn");
+            c.Click("generateAppBtn");
             Ui.WaitFor("未授权不能生成小程序!是否立即授权?");
             Assert.Equal(2, Ui.Said.Count(s => s.StartsWith("软件授权: 机器码：")));
         }

@@ -122,10 +122,10 @@ namespace MELRAREN.conponent
         private void MapType_SelectedIndexChanged(object sender, EventArgs e)
         {
             var userSet = UserSet.Generate();
-            var MapType = mapTypeInput.SelectedItem.ToString();
+            var mapType = mapTypeInput.SelectedItem.ToString();
             // The field shows the user's own key only. Otherwise it stays blank so the placeholder
             // hint appears.
-            if (userSet.isCustomKey(MapType))
+            if (userSet.isCustomKey(mapType))
             {
                 mapAccessKey.Text = userSet.getMapKey(mapTypeInput.SelectedItem.ToString());
             }
@@ -220,7 +220,7 @@ namespace MELRAREN.conponent
         }
 
         //生成小程序二维码
-        private void exportCvfBtn_Click(object sender, EventArgs e)
+        private void generateAppBtn_Click(object sender, EventArgs e)
         {
             if (dataGrid.Rows.Count <= 1)
             {
@@ -246,8 +246,8 @@ namespace MELRAREN.conponent
 
         private List<string> CollectCitys()
         {
-            String citypostion = citySelect.Text;
-            return StringUtil.ReplaceIllegalSplitToList(citypostion);
+            String cityText = citySelect.Text;
+            return StringUtil.ReplaceIllegalSplitToList(cityText);
         }
 
         /// <summary>
@@ -352,7 +352,7 @@ namespace MELRAREN.conponent
                     searchParam.MapType = mapTypeInput.SelectedItem.ToString();
                     searchParam.CompanyNameExclude = companyNameExcludeInput.Text.Trim();
                     searchParam.CompanyNameInclude = companyNameIncludeInput.Text.Trim();
-                    searchParam.IsAllowPhoneEmpty = isAllowPhoneEmptyCheck.Checked;
+                    searchParam.IsSkipEmptyPhone = isSkipEmptyPhoneCheck.Checked;
                     searchParam.IsOnlyCollectPhone = isOnlyCollectPhoneCheck.Checked;
                     searchParam.IsOnlySaveFirstPhone = isOnlySaveFirstPhoneCheck.Checked;
                     searchParam.ProvinceName = provinceInput.Text;
@@ -721,7 +721,7 @@ namespace MELRAREN.conponent
                     }
 
                     //联系方式为空不采集
-                    if (searchParam.IsAllowPhoneEmpty
+                    if (searchParam.IsSkipEmptyPhone
                         && !(list[i].Tel != null && list[i].Tel.Count > 0 && list[i].Tel[0] != null && list[i].Tel[0].Length > 0))
                     {
                         continue;
@@ -897,7 +897,7 @@ namespace MELRAREN.conponent
             this.citySelect = new MultipleComboBoxEx();
             this.provinceInput = new ComboBox();
             this.tableLayoutPanel7 = new TableLayoutPanel();
-            this.isAllowPhoneEmptyCheck = new CheckBox();
+            this.isSkipEmptyPhoneCheck = new CheckBox();
             this.isOnlyCollectPhoneCheck = new CheckBox();
             this.isOnlySaveFirstPhoneCheck = new CheckBox();
             this.keyWordInput = new TextBoxEx();
@@ -908,15 +908,15 @@ namespace MELRAREN.conponent
             this.startBtn = new Button();
             this.stopBtn = new Button();
             this.exportBtn = new Button();
-            this.exportCvfBtn = new Button();
+            this.generateAppBtn = new Button();
             this.panel3 = new Panel();
             this.dataGrid = new DataGridView();
             this.no = new DataGridViewTextBoxColumn();
             this.ID = new DataGridViewTextBoxColumn();
             this.keyword = new DataGridViewTextBoxColumn();
             this.mapType = new DataGridViewTextBoxColumn();
-            this.provinceType = new DataGridViewTextBoxColumn();
-            this.cityType = new DataGridViewTextBoxColumn();
+            this.province = new DataGridViewTextBoxColumn();
+            this.city = new DataGridViewTextBoxColumn();
             this.district = new DataGridViewTextBoxColumn();
             this.companyName = new DataGridViewTextBoxColumn();
             this.phone = new DataGridViewTextBoxColumn();
@@ -1206,7 +1206,7 @@ namespace MELRAREN.conponent
             this.tableLayoutPanel7.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 33.33333F));
             this.tableLayoutPanel7.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 33.33333F));
             this.tableLayoutPanel7.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 33.33333F));
-            this.tableLayoutPanel7.Controls.Add(this.isAllowPhoneEmptyCheck, 0, 0);
+            this.tableLayoutPanel7.Controls.Add(this.isSkipEmptyPhoneCheck, 0, 0);
             this.tableLayoutPanel7.Controls.Add(this.isOnlyCollectPhoneCheck, 2, 0);
             this.tableLayoutPanel7.Controls.Add(this.isOnlySaveFirstPhoneCheck, 1, 0);
             this.tableLayoutPanel7.Dock = DockStyle.Fill;
@@ -1217,17 +1217,17 @@ namespace MELRAREN.conponent
             this.tableLayoutPanel7.Size = new Size(587, 48);
             this.tableLayoutPanel7.TabIndex = 20;
             // 
-            // isAllowPhoneEmptyCheck
+            // isSkipEmptyPhoneCheck
             // 
-            this.isAllowPhoneEmptyCheck.AutoSize = true;
-            this.isAllowPhoneEmptyCheck.Dock = DockStyle.Fill;
-            this.isAllowPhoneEmptyCheck.Font = new Font("宋体", 10F);
-            this.isAllowPhoneEmptyCheck.Location = new Point(3, 3);
-            this.isAllowPhoneEmptyCheck.Name = "isAllowPhoneEmptyCheck";
-            this.isAllowPhoneEmptyCheck.Size = new Size(189, 42);
-            this.isAllowPhoneEmptyCheck.TabIndex = 16;
-            this.isAllowPhoneEmptyCheck.Text = "联系方式为空不采集";
-            this.isAllowPhoneEmptyCheck.UseVisualStyleBackColor = true;
+            this.isSkipEmptyPhoneCheck.AutoSize = true;
+            this.isSkipEmptyPhoneCheck.Dock = DockStyle.Fill;
+            this.isSkipEmptyPhoneCheck.Font = new Font("宋体", 10F);
+            this.isSkipEmptyPhoneCheck.Location = new Point(3, 3);
+            this.isSkipEmptyPhoneCheck.Name = "isSkipEmptyPhoneCheck";
+            this.isSkipEmptyPhoneCheck.Size = new Size(189, 42);
+            this.isSkipEmptyPhoneCheck.TabIndex = 16;
+            this.isSkipEmptyPhoneCheck.Text = "联系方式为空不采集";
+            this.isSkipEmptyPhoneCheck.UseVisualStyleBackColor = true;
             // 
             // isOnlyCollectPhoneCheck
             // 
@@ -1300,7 +1300,7 @@ namespace MELRAREN.conponent
             this.tableLayoutPanel3.Controls.Add(this.startBtn, 0, 0);
             this.tableLayoutPanel3.Controls.Add(this.stopBtn, 0, 1);
             this.tableLayoutPanel3.Controls.Add(this.exportBtn, 0, 2);
-            this.tableLayoutPanel3.Controls.Add(this.exportCvfBtn, 0, 3);
+            this.tableLayoutPanel3.Controls.Add(this.generateAppBtn, 0, 3);
             this.tableLayoutPanel3.Dock = DockStyle.Fill;
             this.tableLayoutPanel3.Location = new Point(0, 0);
             this.tableLayoutPanel3.Margin = new Padding(4, 3, 4, 3);
@@ -1354,18 +1354,18 @@ namespace MELRAREN.conponent
             this.exportBtn.UseVisualStyleBackColor = true;
             this.exportBtn.Click += new EventHandler(this.export_Click);
             // 
-            // exportCvfBtn
+            // generateAppBtn
             // 
-            this.exportCvfBtn.Dock = DockStyle.Fill;
-            this.exportCvfBtn.Font = new Font("宋体", 11F);
-            this.exportCvfBtn.Location = new Point(10, 196);
-            this.exportCvfBtn.Margin = new Padding(6, 5, 6, 5);
-            this.exportCvfBtn.Name = "exportCvfBtn";
-            this.exportCvfBtn.Size = new Size(156, 53);
-            this.exportCvfBtn.TabIndex = 3;
-            this.exportCvfBtn.Text = "生成小程序";
-            this.exportCvfBtn.UseVisualStyleBackColor = true;
-            this.exportCvfBtn.Click += new EventHandler(this.exportCvfBtn_Click);
+            this.generateAppBtn.Dock = DockStyle.Fill;
+            this.generateAppBtn.Font = new Font("宋体", 11F);
+            this.generateAppBtn.Location = new Point(10, 196);
+            this.generateAppBtn.Margin = new Padding(6, 5, 6, 5);
+            this.generateAppBtn.Name = "generateAppBtn";
+            this.generateAppBtn.Size = new Size(156, 53);
+            this.generateAppBtn.TabIndex = 3;
+            this.generateAppBtn.Text = "生成小程序";
+            this.generateAppBtn.UseVisualStyleBackColor = true;
+            this.generateAppBtn.Click += new EventHandler(this.generateAppBtn_Click);
             // 
             // panel3
             // 
@@ -1395,8 +1395,8 @@ namespace MELRAREN.conponent
             this.ID,
             this.keyword,
             this.mapType,
-            this.provinceType,
-            this.cityType,
+            this.province,
+            this.city,
             this.district,
             this.companyName,
             this.phone,
@@ -1458,19 +1458,19 @@ namespace MELRAREN.conponent
             this.mapType.ReadOnly = true;
             this.mapType.Width = 65;
             // 
-            // provinceType
+            // province
             // 
-            this.provinceType.HeaderText = "省份";
-            this.provinceType.Name = "provinceType";
-            this.provinceType.ReadOnly = true;
-            this.provinceType.Width = 65;
+            this.province.HeaderText = "省份";
+            this.province.Name = "province";
+            this.province.ReadOnly = true;
+            this.province.Width = 65;
             // 
-            // cityType
+            // city
             // 
-            this.cityType.HeaderText = "城市";
-            this.cityType.Name = "cityType";
-            this.cityType.ReadOnly = true;
-            this.cityType.Width = 65;
+            this.city.HeaderText = "城市";
+            this.city.Name = "city";
+            this.city.ReadOnly = true;
+            this.city.Width = 65;
             // 
             // district
             // 
@@ -1585,7 +1585,7 @@ namespace MELRAREN.conponent
         private MultipleComboBoxEx citySelect;
         private ComboBox provinceInput;
         private TableLayoutPanel tableLayoutPanel7;
-        private CheckBox isAllowPhoneEmptyCheck;
+        private CheckBox isSkipEmptyPhoneCheck;
         private CheckBox isOnlyCollectPhoneCheck;
         private CheckBox isOnlySaveFirstPhoneCheck;
         private TextBoxEx keyWordInput;
@@ -1596,13 +1596,13 @@ namespace MELRAREN.conponent
         private Button startBtn;
         private Button stopBtn;
         private Button exportBtn;
-        private Button exportCvfBtn;
+        private Button generateAppBtn;
         private DataGridViewTextBoxColumn no;
         private DataGridViewTextBoxColumn ID;
         private DataGridViewTextBoxColumn keyword;
         private DataGridViewTextBoxColumn mapType;
-        private DataGridViewTextBoxColumn provinceType;
-        private DataGridViewTextBoxColumn cityType;
+        private DataGridViewTextBoxColumn province;
+        private DataGridViewTextBoxColumn city;
         private DataGridViewTextBoxColumn district;
         private DataGridViewTextBoxColumn companyName;
         private DataGridViewTextBoxColumn phone;

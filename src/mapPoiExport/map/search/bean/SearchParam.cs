@@ -14,7 +14,7 @@ namespace mapPoiExport.map.search.bean
         private string provinceName;
         private string companyNameInclude;
         private string companyNameExclude;
-        private bool isAllowPhoneEmpty;
+        private bool isSkipEmptyPhone;
         private bool isOnlyCollectPhone;
         private bool isOnlySaveFirstPhone;
         private Region district;
@@ -27,7 +27,7 @@ namespace mapPoiExport.map.search.bean
         public string ProvinceName { get => provinceName; set => provinceName = value; }
         public string CompanyNameInclude { get => companyNameInclude; set => companyNameInclude = value; }
         public string CompanyNameExclude { get => companyNameExclude; set => companyNameExclude = value; }
-        public bool IsAllowPhoneEmpty { get => isAllowPhoneEmpty; set => isAllowPhoneEmpty = value; }
+        public bool IsSkipEmptyPhone { get => isSkipEmptyPhone; set => isSkipEmptyPhone = value; }
         public bool IsOnlyCollectPhone { get => isOnlyCollectPhone; set => isOnlyCollectPhone = value; }
         public bool IsOnlySaveFirstPhone { get => isOnlySaveFirstPhone; set => isOnlySaveFirstPhone = value; }
         public Region District { get => district; set => district = value; }
