@@ -144,7 +144,7 @@ namespace MELRAREN.conponent
         {
             citySelect.Clear();
 
-            var provinceName = (Convert.ToString(provinceInput.SelectedItem.ToString()));
+            var provinceName = provinceInput.SelectedItem.ToString();
             // The placeholder item selects no province, so the city list stays empty.
             if (provinceName.Equals("--选择省份--"))
             {
@@ -237,7 +237,7 @@ namespace MELRAREN.conponent
                 }
                 return;
             }
-            var qr = new MELRAREN.conponent.QrCode();
+            var qr = new QrCode();
             qr.Show();
             // dataList holds every listing added since the last clear, in the order added.
             String appUrl = SaveAppData(dataList);

@@ -1,6 +1,3 @@
-using HttpHelper = mapPoiExport.util.HttpHelper;
-using SysSet = mapPoiExport.config.SysSet;
-
 using mapPoiExport.config;
 using mapPoiExport.util;
 using System;
@@ -65,7 +62,7 @@ namespace MELRAREN.conponent
                             double mapX = Convert.ToDouble(t.Lng);
                             if (mapY < 1000)
                             {
-                                double[] location = MELRAREN.util.LngLonUtil.map_bd2tx(mapX, mapY);
+                                double[] location = LngLonUtil.map_bd2tx(mapX, mapY);
                                 if (location != null && location.Length == 2)
                                 {
                                     data.Add("lat", location[0]);
@@ -89,7 +86,7 @@ namespace MELRAREN.conponent
 
             string url = SysSet.API_BASE_URL + "/public/mapvisual/add/";
 
-            HttpHelper httpHelper = new mapPoiExport.util.HttpHelper();
+            HttpHelper httpHelper = new HttpHelper();
             string result = httpHelper.HTTPJsonPost(url,requestData);
 
             var json_serializer = new System.Web.Script.Serialization.JavaScriptSerializer();

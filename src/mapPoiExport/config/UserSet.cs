@@ -195,7 +195,7 @@ namespace mapPoiExport.config
             }
             else if ("腾讯地图".Equals(mapType))
             {
-                myTengxunAccessKey = ""; ;
+                myTengxunAccessKey = "";
             }
             else
             {
