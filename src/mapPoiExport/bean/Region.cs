@@ -23,16 +23,11 @@ namespace mapPoiExport.bean
         public string Name { get => name; set => name = value; }
         public string Id { get => id; set => id = value; }
         public string Geocode { get => geocode; set => geocode = value; }
-        /// <summary>
-        /// Depth goes through Depth1, so both properties read and write the same depth field, and
-        /// setting either one changes the other.
-        /// </summary>
-        public int Depth { get => Depth1; set => Depth1 = value; }
+        public int Depth { get => depth; set => depth = value; }
         public double Lng { get => lng; set => lng = value; }
         public double Lat { get => lat; set => lat = value; }
         public string Parent_id { get => parent_id; set => parent_id = value; }
         public string Short_name { get => short_name; set => short_name = value; }
-        public int Depth1 { get => depth; set => depth = value; }
         public string City_code { get => city_code; set => city_code = value; }
         public string Zip_code { get => zip_code; set => zip_code = value; }
         public string Merger_name { get => merger_name; set => merger_name = value; }

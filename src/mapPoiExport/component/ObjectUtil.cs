@@ -38,10 +38,10 @@ namespace mapPoiExport.component
                 }
                 else
                 {
-                    r = GetPropertyValueFormObject(obj, propertyName);
+                    r = GetPropertyValueFromObject(obj, propertyName);
                 }
             }
-            catch (Exception Ex)
+            catch (Exception)
             {
                 //不算错误
             }
@@ -56,17 +56,16 @@ namespace mapPoiExport.component
         /// <param name="obj">对象</param>
         /// <param name="propertyName">属性名</param>
         /// <returns>属性值</returns>
-        private static object GetPropertyValueFormObject(object obj, string propertyName)
+        private static object GetPropertyValueFromObject(object obj, string propertyName)
         {
-            var o = obj;
             object r = null;
             // Only a dot after the first character counts as a path, so "a.b" is walked while ".a"
             // is looked up as one name.
             if (propertyName.IndexOf(".") > 0)
             {
                 var properties = propertyName.Split('.');
-                object oo = o;
-                for (var i = 0; i < properties.Length - 0; i++)
+                object oo = obj;
+                for (var i = 0; i < properties.Length; i++)
                 {
                     // Public and non-public instance properties are found. Static properties and
                     // fields are not.
@@ -85,12 +84,12 @@ namespace mapPoiExport.component
             }
             else
             {
-                PropertyInfo p = o.GetType().GetProperty(
+                PropertyInfo p = obj.GetType().GetProperty(
                     propertyName,
                     BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
                 if (p != null)
                 {
-                    r = p.GetValue(o, null);
+                    r = p.GetValue(obj, null);
                 }
             }
 
