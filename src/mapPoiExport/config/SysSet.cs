@@ -195,18 +195,18 @@ namespace mapPoiExport.config
                 if (!string.IsNullOrEmpty(config))
                 {
                     // The agent code is appended to the path as written.
-                    var resultStr2 = new HttpHelper().HTTPJsonGet(API_BASE_URL + "/public/proxyer/" + config);
-                    if (string.IsNullOrEmpty(resultStr2))
+                    var proxyResultStr = new HttpHelper().HTTPJsonGet(API_BASE_URL + "/public/proxyer/" + config);
+                    if (string.IsNullOrEmpty(proxyResultStr))
                     {
                         throw new BusException("网络异常请检查是否有网!");
                     }
 
-                    var result2 = ser.Deserialize<ProxyResult>(resultStr2);
+                    var proxyResult = ser.Deserialize<ProxyResult>(proxyResultStr);
                     // A non-200 code leaves ProxyInfo null, so branding falls back to the values
                     // above.
-                    if (result2.Code.Equals("200"))
+                    if (proxyResult.Code.Equals("200"))
                     {
-                        instance.proxyInfo = result2.Data;
+                        instance.proxyInfo = proxyResult.Data;
                     }
                 }
             }
